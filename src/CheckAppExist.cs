@@ -4,8 +4,6 @@ using System.Linq;
 using System.Management;
 using System.Net.Mail;
 using System.Runtime.InteropServices;
-using HikkoshiCommon;
-using HikkoshiLogMailHelper;
 using Microsoft.Win32;
 
 namespace HikkoshiServer

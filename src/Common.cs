@@ -1,5 +1,3 @@
-using HikkoshiCommon;
-using HikkoshiLogMailHelper;
 
 namespace HikkoshiServer
 {
