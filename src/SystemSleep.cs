@@ -1,7 +1,19 @@
+using System;
 using System.Runtime.InteropServices;
 
 namespace HikkoshiServer
 {
+    /// <summary>
+    /// kernel32 SetThreadExecutionState のフラグ
+    /// </summary>
+    [Flags]
+    public enum ExecutionState : uint
+    {
+        SystemRequired = 0x1,
+        DisplayRequired = 0x2,
+        Continuous = 0x80000000
+    }
+
     public static class SystemSleep
     {
         [DllImport("kernel32", CharSet = CharSet.Auto, SetLastError = true)]
