@@ -89,6 +89,7 @@ namespace HikkoshiServer
                 // 管理者権限でまた再度呼び出される。
                 // 何度も立ち上がる場合は設定が失敗しているときなので再度申請はしないようにする
                 Application.Current.Shutdown();
+                return;
             }
 
             // Without the firewall rule the app does not start.
@@ -141,6 +142,7 @@ namespace HikkoshiServer
                     // アプリケーションを終了
                     Application.Current.Shutdown();
                 }
+                return;
             }
             // 多重起動チェック end
             SystemSleep.PreventForCurrentThread(true);
