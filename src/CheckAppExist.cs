@@ -121,8 +121,10 @@ namespace HikkoshiServer
                             {
                                 gurumeexist = true;
                             }
+                            subkey.Close();
                         }
                     }
+                    software.Close();
                 }
             }
             return gurumeexist;
