@@ -28,14 +28,17 @@ namespace HikkoshiServer
         public class RegistryExporter
         {
             /// <summary>
-            /// Any existing file at exportFilePath is overwritten. The header line is written
-            /// before the key is opened, so a missing key still leaves a file with just that line.
+            /// Any existing file at exportFilePath is overwritten, in the registry editor's format:
+            /// UTF-16 text starting with its version line. The header lines are written before the
+            /// key is opened, so a missing key still leaves a file with just those lines.
             /// Values come first, then subkeys depth-first, with each header before its values.
             /// </summary>
             public static void ExportToRegFile(string rootKeyPath, string exportFilePath)
             {
-                using (StreamWriter writer = new StreamWriter(exportFilePath))
+                using (StreamWriter writer = new StreamWriter(exportFilePath, false, Encoding.Unicode))
                 {
+                    writer.WriteLine("Windows Registry Editor Version 5.00");
+                    writer.WriteLine();
                     writer.WriteLine($"[HKEY_CURRENT_USER\\{rootKeyPath}]");
 
                     // The key is opened read-only, so the export never changes the registry.
@@ -53,35 +56,34 @@ namespace HikkoshiServer
                                     
                                     case RegistryValueKind.String:
 
-                                        writer.WriteLine($"\"{valueName}\"=\"{valueData}\"");
+                                        writer.WriteLine($"\"{Escape(valueName)}\"=\"{Escape((string)valueData)}\"");
                                         break;
                                     case RegistryValueKind.Binary:
-                                        // Bytes are written as unbroken hex, e.g. {0x01, 0xAB}
-                                        // gives hex:01AB.
-                                        string hexBinaryData = BitConverter.ToString((byte[])valueData).Replace("-", "");
-                                        writer.WriteLine($"\"{valueName}\"=hex:{hexBinaryData}");
+                                        // Bytes are written as comma-separated hex, e.g.
+                                        // {0x01, 0xAB} gives hex:01,AB.
+                                        string hexBinaryData = ToHexString((byte[])valueData);
+                                        writer.WriteLine($"\"{Escape(valueName)}\"=hex:{hexBinaryData}");
                                         break;
                                     case RegistryValueKind.DWord:
                                         int intValue = (int)valueData;
                                         // This writes the hex of the 32-bit pattern: 255 gives
                                         // dword:FF and -1 gives dword:FFFFFFFF.
-                                        writer.WriteLine($"\"{valueName}\"=dword:{intValue.ToString("X")}");
+                                        writer.WriteLine($"\"{Escape(valueName)}\"=dword:{intValue.ToString("X")}");
                                         break;
                                     case RegistryValueKind.QWord:
                                         long longValue = Convert.ToInt64(valueData);
-                                        writer.WriteLine($"\"{valueName}\"=qword:{longValue}");
+                                        writer.WriteLine($"\"{Escape(valueName)}\"=hex(b):{ToHexString(BitConverter.GetBytes(longValue))}");
                                         break;
                                     case RegistryValueKind.MultiString:
                                         string[] multiStringData = (string[])valueData;
-                                        // Each string is quoted and escaped, the strings are
-                                        // joined with NUL, and the result is written as UTF-16LE
-                                        // hex. Example: {"a"} becomes "a" in quotes, bytes 22 00
-                                        // 61 00 22 00, text 220061002200.
-                                        string serializedMultiString = string.Join("\0", multiStringData.Select(s => $"\"{s.Replace("\\", "\\\\").Replace("\"", "\\\"")}\""));
-                                        writer.WriteLine($"\"{valueName}\"=hex(7):{ToHexString(Encoding.Unicode.GetBytes(serializedMultiString))}");
+                                        // Each string ends with a NUL and one more NUL ends the
+                                        // list, written as UTF-16LE hex. Example: {"a"} gives
+                                        // hex(7):61,00,00,00,00,00.
+                                        string serializedMultiString = string.Concat(multiStringData.Select(s => s + "\0")) + "\0";
+                                        writer.WriteLine($"\"{Escape(valueName)}\"=hex(7):{ToHexString(Encoding.Unicode.GetBytes(serializedMultiString))}");
                                         break;
                                     case RegistryValueKind.None:
-                                        writer.WriteLine($"\"{valueName}\"=hex(0):");
+                                        writer.WriteLine($"\"{Escape(valueName)}\"=hex(0):");
                                         break;
                                     // ExpandString and any other kind land here and are left out
                                     // of the file.
@@ -125,27 +127,27 @@ namespace HikkoshiServer
                             {
                                 case RegistryValueKind.String:
 
-                                    writer.WriteLine($"\"{valueName}\"=\"{valueData}\"");
+                                    writer.WriteLine($"\"{Escape(valueName)}\"=\"{Escape((string)valueData)}\"");
                                     break;
                                 case RegistryValueKind.Binary:
-                                    string hexBinaryData = BitConverter.ToString((byte[])valueData).Replace("-", "");
-                                    writer.WriteLine($"\"{valueName}\"=hex:{hexBinaryData}");
+                                    string hexBinaryData = ToHexString((byte[])valueData);
+                                    writer.WriteLine($"\"{Escape(valueName)}\"=hex:{hexBinaryData}");
                                     break;
                                 case RegistryValueKind.DWord:
                                     int intValue = (int)valueData;
-                                    writer.WriteLine($"\"{valueName}\"=dword:{intValue.ToString("X")}");
+                                    writer.WriteLine($"\"{Escape(valueName)}\"=dword:{intValue.ToString("X")}");
                                     break;
                                 case RegistryValueKind.QWord:
                                     long longValue = Convert.ToInt64(valueData);
-                                    writer.WriteLine($"\"{valueName}\"=qword:{longValue}");
+                                    writer.WriteLine($"\"{Escape(valueName)}\"=hex(b):{ToHexString(BitConverter.GetBytes(longValue))}");
                                     break;
                                 case RegistryValueKind.MultiString:
                                     string[] multiStringData = (string[])valueData;
-                                    string serializedMultiString = string.Join("\0", multiStringData.Select(s => $"\"{s.Replace("\\", "\\\\").Replace("\"", "\\\"")}\""));
-                                    writer.WriteLine($"\"{valueName}\"=hex(7):{ToHexString(Encoding.Unicode.GetBytes(serializedMultiString))}");
+                                    string serializedMultiString = string.Concat(multiStringData.Select(s => s + "\0")) + "\0";
+                                    writer.WriteLine($"\"{Escape(valueName)}\"=hex(7):{ToHexString(Encoding.Unicode.GetBytes(serializedMultiString))}");
                                     break;
                                 case RegistryValueKind.None:
-                                    writer.WriteLine($"\"{valueName}\"=hex(0):");
+                                    writer.WriteLine($"\"{Escape(valueName)}\"=hex(0):");
                                     break;
                                 default:
                                     // Unsupported value kind, skip it
@@ -161,7 +163,12 @@ namespace HikkoshiServer
 
             private static string ToHexString(byte[] bytes)
             {
-                return BitConverter.ToString(bytes).Replace("-", "");
+                return BitConverter.ToString(bytes).Replace("-", ",");
+            }
+
+            private static string Escape(string text)
+            {
+                return text.Replace("\\", "\\\\").Replace("\"", "\\\"");
             }
         }
         /// <summary>

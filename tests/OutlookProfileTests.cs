@@ -30,23 +30,29 @@ namespace HikkoshiServer.Tests
             using (var key = Registry.CurrentUser.CreateSubKey(Outlook2016))
             {
                 key.SetValue("DefaultProfile", "Outlook");
+                key.SetValue("Pst", @"C:\mail\""a"".pst");
                 key.SetValue("Dw", 255, RegistryValueKind.DWord);
                 key.SetValue("Qw", 5L, RegistryValueKind.QWord);
                 key.SetValue("Bin", new byte[] { 0x01, 0xAB }, RegistryValueKind.Binary);
-                key.SetValue("Multi", new[] { "a" }, RegistryValueKind.MultiString);
-                key.CreateSubKey("Profiles").Close();
+                key.SetValue("Multi", new[] { "a", "b" }, RegistryValueKind.MultiString);
+                using (var profiles = key.CreateSubKey("Profiles"))
+                {
+                    profiles.SetValue(@"C:\mail\a.pst", 0);
+                }
             }
 
             Assert.True(OutlookProfile.OutlookHasAccountInfo());
 
             var lines = File.ReadAllLines(ExportFile);
-            Assert.Equal($@"[HKEY_CURRENT_USER\{Outlook2016}]", lines[0]);
+            Assert.Equal(new[] { "Windows Registry Editor Version 5.00", "", $@"[HKEY_CURRENT_USER\{Outlook2016}]" }, lines.Take(3));
             Assert.Contains("\"DefaultProfile\"=\"Outlook\"", lines);
+            Assert.Contains(@"""Pst""=""C:\\mail\\\""a\"".pst""", lines);
             Assert.Contains("\"Dw\"=dword:FF", lines);
-            Assert.Contains("\"Qw\"=qword:5", lines);
-            Assert.Contains("\"Bin\"=hex:01AB", lines);
-            Assert.Contains("\"Multi\"=hex(7):220061002200", lines);
+            Assert.Contains("\"Qw\"=hex(b):05,00,00,00,00,00,00,00", lines);
+            Assert.Contains("\"Bin\"=hex:01,AB", lines);
+            Assert.Contains("\"Multi\"=hex(7):61,00,00,00,62,00,00,00,00,00", lines);
             Assert.Contains(lines, l => l.Equals($@"[HKEY_CURRENT_USER\{Outlook2016}\Profiles]", StringComparison.OrdinalIgnoreCase));
+            Assert.Contains(@"""C:\\mail\\a.pst""=dword:0", lines);
         }
 
         [Fact]
@@ -66,7 +72,7 @@ namespace HikkoshiServer.Tests
             try
             {
                 OutlookProfile.RegistryExporter.ExportToRegFile(Outlook2016, file);
-                Assert.Equal(new[] { $@"[HKEY_CURRENT_USER\{Outlook2016}]" }, File.ReadAllLines(file));
+                Assert.Equal(new[] { "Windows Registry Editor Version 5.00", "", $@"[HKEY_CURRENT_USER\{Outlook2016}]" }, File.ReadAllLines(file));
             }
             finally
             {
