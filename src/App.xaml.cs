@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows;
 using HikkoshiServer.View;
@@ -36,14 +35,14 @@ namespace HikkoshiServer
         /// </summary>
         private void setLanguage()
         {
-            var unicd = System.Globalization.CultureInfo.CurrentUICulture.Name;
-            var lanDefault = "ja-JP";
+            var uiCultureName = System.Globalization.CultureInfo.CurrentUICulture.Name;
+            var defaultLanguage = "ja-JP";
             System.Windows.Resources.StreamResourceInfo resourceStream = null;
             try
             {
                 // A missing or unreadable culture file leaves resourceStream null instead of
                 // stopping startup.
-                resourceStream = Application.GetResourceStream(new Uri("Lang\\" + unicd + ".xaml", UriKind.Relative));
+                resourceStream = Application.GetResourceStream(new Uri("Lang\\" + uiCultureName + ".xaml", UriKind.Relative));
             }
             catch (Exception) { }
             // Both branches merge the ja-JP dictionary, so the texts come from ja-JP whatever the
@@ -53,12 +52,12 @@ namespace HikkoshiServer
                 // 本来はLangフォルダから持ってくる予定だったが、いろいろ仕様書にないので
 				// Langフォルダ構成が仕様書通りなら、システムに設定してある言語にかかわらず取得できる
                 Current.Resources.MergedDictionaries.Add(
-                        new ResourceDictionary { Source = new Uri("Lang\\" + lanDefault + ".xaml", UriKind.Relative) });
+                        new ResourceDictionary { Source = new Uri("Lang\\" + defaultLanguage + ".xaml", UriKind.Relative) });
             }
             else
             {
                 Current.Resources.MergedDictionaries.Add(
-                        new ResourceDictionary { Source = new Uri("Lang\\" + lanDefault + ".xaml", UriKind.Relative) });
+                        new ResourceDictionary { Source = new Uri("Lang\\" + defaultLanguage + ".xaml", UriKind.Relative) });
             }
         }
 
@@ -77,7 +76,7 @@ namespace HikkoshiServer
             // A first argument of "runas", in any letter case, marks the elevated relaunch.
             var requireAdmin =
                 e.Args.Length > 0 &&
-                string.Equals(e.Args.ElementAt(0), "runas", StringComparison.OrdinalIgnoreCase);
+                string.Equals(e.Args[0], "runas", StringComparison.OrdinalIgnoreCase);
 
             var fireWallResult = INetFwManger.InstallServiceFireWallRuler(
                 "引越元アプリ",
@@ -111,7 +110,7 @@ namespace HikkoshiServer
                 // A copy in another Windows session, such as another signed-in user, triggers the
                 // access-denied message only once, however many such copies run.
                 var thisSessionId = Process.GetCurrentProcess().SessionId;
-                var isFisrtShutdown = true;
+                var isFirstShutdown = true;
                 foreach (var p in thisProcessCollection)
                 {
                     // 多重起動元のプロセスはスキップ
@@ -122,9 +121,9 @@ namespace HikkoshiServer
 
                     if (thisSessionId != p.SessionId)
                     {
-                        if (isFisrtShutdown)
+                        if (isFirstShutdown)
                         {
-                            isFisrtShutdown = false;
+                            isFirstShutdown = false;
 
                             MessageBox.Show(GetResource("MsgAccessDenied"));
                             Application.Current.Shutdown();
@@ -136,7 +135,7 @@ namespace HikkoshiServer
                     if (IsIconic(hWnd) || p.ProcessName.Contains("HikkoshiMotoApp"))
                     {
                         MessageHelper.ShowWindow(hWnd, 4); //最小化しており、ウインドウを元に戻す
-                        MessageHelper.SetForegroundWindow((int)hWnd);
+                        MessageHelper.SetForegroundWindow(hWnd);
                     }
 
                     // アプリケーションを終了

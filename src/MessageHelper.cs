@@ -9,6 +9,6 @@ namespace HikkoshiServer
         internal static extern bool ShowWindow(IntPtr windowHandle, int nCmdShow);
 
         [DllImport("User32.dll", SetLastError = true)]
-        internal static extern bool SetForegroundWindow(int windowHandle);
+        internal static extern bool SetForegroundWindow(IntPtr windowHandle);
     }
 }
