@@ -35,7 +35,7 @@ namespace HikkoshiServer
         {
             //Check Exists in Programs 
             string allprogpath = @"C:\ProgramData\Microsoft\Windows\Start Menu\Programs";
-            string outlook2013proglp = @"C:\ProgramData\Microsoft\Windows\Start Menu\Programs\Microsoft Office 2013";
+            string outlook2013progpath = @"C:\ProgramData\Microsoft\Windows\Start Menu\Programs\Microsoft Office 2013";
             //Process path
             bool outlookexistinpath = false;
             if (Directory.Exists(allprogpath))
@@ -47,20 +47,20 @@ namespace HikkoshiServer
                 {
                     // This is a case-sensitive match on the full path, so "outlook" in lower case
                     // is missed.
-                    if (item.FullName.ToString().Contains("Outlook"))
+                    if (item.FullName.Contains("Outlook"))
                     {
                         outlookexistinpath = true;
                     }
                 }
             }
-            if (Directory.Exists(outlook2013proglp))
+            if (Directory.Exists(outlook2013progpath))
             {
-                DirectoryInfo di = new DirectoryInfo(outlook2013proglp);
+                DirectoryInfo di = new DirectoryInfo(outlook2013progpath);
                 FileSystemInfo[] fileinfoList = di.GetFileSystemInfos();
 
                 foreach (FileSystemInfo item in fileinfoList)
                 {
-                    if (item.FullName.ToString().Contains("Outlook"))
+                    if (item.FullName.Contains("Outlook"))
                     {
                         outlookexistinpath = true;
                     }
@@ -93,7 +93,7 @@ namespace HikkoshiServer
                 {
                     // Only top-level entries are checked, matched case-sensitively as a substring
                     // of the full path.
-                    if (item.FullName.ToString().Contains("筆ぐるめ"))
+                    if (item.FullName.Contains("筆ぐるめ"))
                     {
                         gurumeexist = true;
                     }
@@ -103,15 +103,13 @@ namespace HikkoshiServer
             //Check Exists in Win Register "SOFTWARE\Microsoft\SecurityManager\CapAuthz\ApplicationsEx"
             if (!gurumeexist)
             {
-                RegistryKey hkml = Microsoft.Win32.Registry.LocalMachine;
                 // This is null when the key is absent, which leaves the result false.
-                RegistryKey software = hkml.OpenSubKey(@"SOFTWARE\Microsoft\SecurityManager\CapAuthz\ApplicationsEx");
+                RegistryKey software = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\SecurityManager\CapAuthz\ApplicationsEx");
                 if (software != null)
                 {
                     foreach (string sname in software.GetSubKeyNames())
                     {
-                        RegistryKey subkey;
-                        subkey = software.OpenSubKey(sname);
+                        RegistryKey subkey = software.OpenSubKey(sname);
                         if (subkey != null)
                         {
                             // RegistryKey.ToString returns the full key name, e.g.
