@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.AccessControl;
 using System.Text;
-using static System.Net.Mime.MediaTypeNames;
 using System.Xml.Linq;
 using System.IO;
 
@@ -188,7 +187,7 @@ namespace HikkoshiServer
         /// </summary>
         public static List<string> GetPstFromRegistry()
         {
-            var registryKeys = new List<string>();
+            var filePaths = new List<string>();
             // Any failure ends the registry reads but keeps what was gathered. If the 16.0 read
             // throws, 15.0 is never read.
             try
@@ -196,23 +195,23 @@ namespace HikkoshiServer
                 // Access the registry to read the necessary keys
                 using (RegistryKey key2016 = Registry.CurrentUser.OpenSubKey(OUTLOOK_DATA_2016_KEY))
                 {
-                    registryKeys.AddRange(ExtractFilePathsFromRegistry(key2016));
+                    filePaths.AddRange(ExtractFilePathsFromRegistry(key2016));
                 }
                 using (RegistryKey key2013 = Registry.CurrentUser.OpenSubKey(OUTLOOK_DATA_2013_KEY))
                 {
-                    registryKeys.AddRange(ExtractFilePathsFromRegistry(key2013));
+                    filePaths.AddRange(ExtractFilePathsFromRegistry(key2013));
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
             //Add Reg File
             if (File.Exists(EXPORT_FILE))
             {
-                registryKeys.Add(EXPORT_FILE);
+                filePaths.Add(EXPORT_FILE);
             }
-            return registryKeys;
+            return filePaths;
         }
 
         /// <summary>
@@ -221,7 +220,7 @@ namespace HikkoshiServer
         /// </summary>
         public static bool OutlookHasAccountInfo()
         {
-            bool flag = false;
+            bool hasAccountInfo = false;
             using (RegistryKey outlookKey = Registry.CurrentUser.OpenSubKey(OUTLOOK2013))
             {
                 if (outlookKey != null)
@@ -229,7 +228,7 @@ namespace HikkoshiServer
                     object defaultProfileValue = outlookKey.GetValue("DefaultProfile");
                     if (defaultProfileValue != null)
                     {
-                        flag = true;
+                        hasAccountInfo = true;
 
                         RegistryExporter.ExportToRegFile(OUTLOOK2013, EXPORT_FILE);
 
@@ -245,7 +244,7 @@ namespace HikkoshiServer
                     object defaultProfileValue = outlookKey.GetValue("DefaultProfile");
                     if (defaultProfileValue != null)
                     {
-                        flag = true;
+                        hasAccountInfo = true;
                         // This writes to the same file as the 15.0 export, so when both versions
                         // have a profile only the 16.0 settings remain.
                         RegistryExporter.ExportToRegFile(OUTLOOK2016, EXPORT_FILE);
@@ -255,7 +254,7 @@ namespace HikkoshiServer
 
 
             }
-            return flag;
+            return hasAccountInfo;
 
         }
 
