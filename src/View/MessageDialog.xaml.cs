@@ -40,9 +40,9 @@ namespace HikkoshiServer.View
         /// </summary>
         public static bool? Show()
         {
-            var uc = new MessageDialog();
-            uc.txtMsg.Visibility = Visibility.Collapsed;
-            return uc.ShowDialog();
+            var dialog = new MessageDialog();
+            dialog.txtMsg.Visibility = Visibility.Collapsed;
+            return dialog.ShowDialog();
         }
 
         /// <summary>
